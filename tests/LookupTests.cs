@@ -92,5 +92,16 @@ namespace WebStatsNinja.Tests
             Assert.All(new[] { stats.pageRank, stats.backlinks, stats.alexaRank, stats.cubeRevenue, stats.cubeValue,
                 stats.hostIP, stats.registrar, stats.competeRank, stats.monthlyVisits }, field => Assert.Equal("error", field));
         }
+
+        [Fact]
+        public void GetTopQueriesReportsAFailedFirstRequestInTopQueriesOnly()
+        {
+            Stats stats = NewLookup("http://unknown-site.com");
+            stats.GetTopQueries();
+            Assert.Equal("", stats.competeRank);
+            Assert.Equal("", stats.monthlyVisits);
+            Assert.Equal("error,,,,,", stats.topQueries);
+            Assert.Equal("error,,,,,", stats.topUpstream);
+        }
     }
 }

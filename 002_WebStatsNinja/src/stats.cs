@@ -388,8 +388,7 @@ namespace Web_Stats_Ninja
                  wresponse.Close();
              }
              catch {
-                 competeRank = "error";
-                 monthlyVisits = "error";
+                 topQueries = "error";
              }
 
              string compressedPage = page.Replace(" ", "").Replace("\n", "").Replace("\r", "").Replace(Environment.NewLine, "");
@@ -401,8 +400,8 @@ namespace Web_Stats_Ninja
              for (int k = 1; k <= 5; k++)
              {
                  // Searching from i + 1 moves past the previous match, so each pass finds the next
-                 // occurrence.
-                 i = compressedPage.IndexOf(query, i + 1);
+                 // occurrence; an empty page is searched from 0, as it has no position 1.
+                 i = compressedPage.IndexOf(query, Math.Min(i + 1, compressedPage.Length));
                  if (k == 1)
                  {
                      newLine = "";
