@@ -44,6 +44,18 @@ namespace WebStatsNinja.Tests
         }
 
         [Fact]
+        public void PageRankLookupsInARowEachReadTheirOwnDomain()
+        {
+            // More posts than a host's two connections, so each must free its own.
+            foreach (string[] site in new[] { new[] { "http://www.example.com", "6" }, new[] { "http://example.org", "4" }, new[] { "http://example.net", "3" } })
+            {
+                Stats stats = NewLookup(site[0]);
+                stats.GetPageRank();
+                Assert.Equal(site[1], stats.pageRank);
+            }
+        }
+
+        [Fact]
         public void GetAlexaRankReadsTheTrafficRank()
         {
             Stats stats = NewLookup("http://www.example.com");

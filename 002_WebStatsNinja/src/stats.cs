@@ -105,7 +105,10 @@ namespace Web_Stats_Ninja
                 if (webResponse == null)
                 { return null; }
                 StreamReader sr = new StreamReader(webResponse.GetResponseStream());
-                return sr.ReadToEnd().Trim();
+                string response = sr.ReadToEnd().Trim();
+                // Closed as the lookups below close theirs, so the connection is free for the next post.
+                webResponse.Close();
+                return response;
             }
             catch (WebException ex)
             {
