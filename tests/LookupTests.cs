@@ -35,23 +35,16 @@ namespace WebStatsNinja.Tests
         }
 
         [Fact]
-        public void GetPageRankReadsPageRankAndBacklinks()
-        {
-            Stats stats = NewLookup("http://www.example.com");
-            stats.GetPageRank();
-            Assert.Equal("6", stats.pageRank);
-            Assert.Equal("152,300", stats.backlinks);
-        }
-
-        [Fact]
-        public void PageRankLookupsInARowEachReadTheirOwnDomain()
+        public void GetPageRankReadsPageRankAndBacklinksOfEachDomainInARow()
         {
             // More posts than a host's two connections, so each must free its own.
-            foreach (string[] site in new[] { new[] { "http://www.example.com", "6" }, new[] { "http://example.org", "4" }, new[] { "http://example.net", "3" } })
+            foreach (string[] site in new[] { new[] { "http://www.example.com", "6", "152,300" },
+                new[] { "http://example.org", "4", "18,940" }, new[] { "http://example.net", "3", "5,602" } })
             {
                 Stats stats = NewLookup(site[0]);
                 stats.GetPageRank();
                 Assert.Equal(site[1], stats.pageRank);
+                Assert.Equal(site[2], stats.backlinks);
             }
         }
 
