@@ -90,7 +90,7 @@ namespace ServiceStandIn
                 page = "<html><head><script>var clickstreamSnippet = \"clickstream/" + site[0] + "\";</script></head><body><ul>\n";
                 foreach (string query in site[10].Split(','))
                 {
-                    page += "<li><span class=\"searchLink\" p=\"promokey\" r=\"site_siteinfo\" s=\"valranix.net\">" + query + "</span></li>\n";
+                    page += "<li><span class=\"searchLink\" p=\"promokey\" r=\"site_siteinfo\" s=\"" + site[0] + "\">" + query + "</span></li>\n";
                 }
                 page += "</ul></body></html>";
             }

@@ -396,7 +396,8 @@ namespace Web_Stats_Ninja
 
              string compressedPage = page.Replace(" ", "").Replace("\n", "").Replace("\r", "").Replace(Environment.NewLine, "");
 
-             string query = "<spanclass=\"searchLink\"p=\"promokey\"r=\"site_siteinfo\"s=\"valranix.net\">";
+             // The query links carry the looked-up domain, as the traffic rank link does.
+             string query = "<spanclass=\"searchLink\"p=\"promokey\"r=\"site_siteinfo\"s=\"" + formattedDomain + "\">";
              string newLine = ",";
              // Collects up to five entries into one comma-separated string. The first entry has no
              // leading comma. A missing entry still adds a comma, so the slot count stays fixed.
