@@ -84,6 +84,13 @@ namespace WebStatsNinja.Tests
             Assert.Equal("domains,example,sample-site,test-page,placeholder", stats.topQueries);
             Assert.Equal("search.example,news.example,mail.example,blog.example,wiki.example", stats.topUpstream);
             Assert.Equal("shop.example,video.example,maps.example,docs.example,forum.example", stats.topDownstream);
+
+            // Fewer than five entries leave the last slots empty.
+            stats = NewLookup("http://example.net");
+            stats.GetTopQueries();
+            Assert.Equal("hosting,network,servers,,", stats.topQueries);
+            Assert.Equal("forum.example,search.example,tech.example,,", stats.topUpstream);
+            Assert.Equal("status.example,search.example,,,", stats.topDownstream);
         }
 
         [Fact]

@@ -404,8 +404,9 @@ namespace Web_Stats_Ninja
              for (int k = 1; k <= 5; k++)
              {
                  // Searching from i + 1 moves past the previous match, so each pass finds the next
-                 // occurrence; an empty page is searched from 0, as it has no position 1.
-                 i = compressedPage.IndexOf(query, Math.Min(i + 1, compressedPage.Length));
+                 // occurrence; an empty page is searched from 0, as it has no position 1. After a
+                 // miss i stays -1, so the search doesn't start over and repeat an entry.
+                 i = i < 0 ? i : compressedPage.IndexOf(query, Math.Min(i + 1, compressedPage.Length));
                  if (k == 1)
                  {
                      newLine = "";
@@ -501,10 +502,10 @@ namespace Web_Stats_Ninja
              i = 0;
              query = "<ahref=\"/siteinfo/";
              // Same five-slot comma list as the queries. Each site name is the text between
-             // "/siteinfo/" and the closing quote of the link.
+             // "/siteinfo/" and the closing quote of the link. After a miss i stays -1, as above.
              for (int k = 1; k <= 5; k++)
              {
-                 i = upstreamPage.IndexOf(query, i + 1);
+                 i = i < 0 ? i : upstreamPage.IndexOf(query, i + 1);
                  if (k == 1)
                  {
                      newLine = "";
@@ -528,7 +529,7 @@ namespace Web_Stats_Ninja
              query = "<ahref=\"/siteinfo/";
              for (int k = 1; k <= 5; k++)
              {
-                 i = downstreamPage.IndexOf(query, i + 1);
+                 i = i < 0 ? i : downstreamPage.IndexOf(query, i + 1);
                  if (k == 1)
                  {
                      newLine = "";
