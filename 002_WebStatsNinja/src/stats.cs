@@ -88,6 +88,7 @@ namespace Web_Stats_Ninja
             {
                 MessageBox.Show(ex.Message, "HttpPost: Request error",
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return null;
             }
             finally
             {
