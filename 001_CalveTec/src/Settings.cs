@@ -97,9 +97,9 @@ namespace CalveTec
         public string email = "";
         public string confirmSite = "http://valranix.net/webstatsninja/confirmation.html";
         /// <summary>
-        /// Builds a form-encoded body from the autoresponder fields in a fixed order. Values are
-        /// joined raw with no URL encoding, so a name or email holding "&amp;", "=" or spaces
-        /// changes the fields the list service receives. Empty fields still appear as "key=" pairs.
+        /// Builds a form-encoded body from the autoresponder fields in a fixed order. The name and
+        /// email the user enters are URL-encoded, so an "&amp;", "=" or space in them stays in its
+        /// field; the other values are joined as they are. Empty fields still appear as "key=" pairs.
         /// </summary>
         public string aweberParameters()
         {
@@ -113,8 +113,8 @@ namespace CalveTec
                 "meta_required=" + meta_required + "&" +
                 "meta_forward_vars=" + meta_forward_vars + "&" +
                 "meta_tooltip=" + meta_tooltip + "&" +
-                "name=" + name + "&" +
-                "email=" + email;
+                "name=" + System.Net.WebUtility.UrlEncode(name) + "&" +
+                "email=" + System.Net.WebUtility.UrlEncode(email);
 
         }
     }
