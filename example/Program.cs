@@ -5,7 +5,7 @@ namespace Web_Stats_Ninja
     class Program
     {
         /// <summary>
-        /// Looks up each URL given on the command line the way the comments in stats.cs ask of
+        /// Looks up each URL given on the command line the way the comments in Stats.cs ask of
         /// its caller, and prints every result field.
         /// </summary>
         static void Main(string[] args)

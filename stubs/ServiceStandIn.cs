@@ -2,7 +2,7 @@
 // search, the site value page, the site analytics page and the site info and clickstream pages),
 // which can't be reached here. It is an HTTP server on this machine that the code reaches as its
 // proxy: each page is rendered from the record of the requested domain in sites.txt, in the
-// markup that stats.cs parses. Run: mono ServiceStandIn.exe PORT
+// markup that Stats.cs parses. Run: mono ServiceStandIn.exe PORT
 using System;
 using System.Collections.Generic;
 using System.IO;
