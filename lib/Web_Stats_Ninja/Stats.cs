@@ -399,7 +399,7 @@ namespace Web_Stats_Ninja
 
              // The query links carry the looked-up domain, as the traffic rank link does.
              string query = "<spanclass=\"searchLink\"p=\"promokey\"r=\"site_siteinfo\"s=\"" + formattedDomain + "\">";
-             string newLine = ",";
+             string separator = ",";
              // Collects up to five entries into one comma-separated string. The first entry has no
              // leading comma. A missing entry still adds a comma, so the slot count stays fixed.
              for (int k = 1; k <= 5; k++)
@@ -410,18 +410,18 @@ namespace Web_Stats_Ninja
                  i = i < 0 ? i : compressedPage.IndexOf(query, Math.Min(i + 1, compressedPage.Length));
                  if (k == 1)
                  {
-                     newLine = "";
+                     separator = "";
                  }
                  else
                  {
-                     newLine = ",";
+                     separator = ",";
                  }
                  if (i > 0)
                  {
                      j = compressedPage.IndexOf("</span>", i + query.Length);
                      // topQueries is appended to and never cleared here, so SetData must run
                      // before each call or results from earlier domains pile up.
-                     topQueries += newLine + compressedPage.Substring(i + query.Length, j - i - query.Length).Trim();
+                     topQueries += separator + compressedPage.Substring(i + query.Length, j - i - query.Length).Trim();
                  }
                  else
                  {
@@ -509,16 +509,16 @@ namespace Web_Stats_Ninja
                  i = i < 0 ? i : upstreamPage.IndexOf(query, i + 1);
                  if (k == 1)
                  {
-                     newLine = "";
+                     separator = "";
                  }
                  else
                  {
-                     newLine = ",";
+                     separator = ",";
                  }
                  if (i > 0)
                  {
                      j = upstreamPage.IndexOf("\">", i + query.Length);
-                     topUpstream += newLine + upstreamPage.Substring(i + query.Length, j - i - query.Length).Trim();
+                     topUpstream += separator + upstreamPage.Substring(i + query.Length, j - i - query.Length).Trim();
                  }
                  else
                  {
@@ -533,16 +533,16 @@ namespace Web_Stats_Ninja
                  i = i < 0 ? i : downstreamPage.IndexOf(query, i + 1);
                  if (k == 1)
                  {
-                     newLine = "";
+                     separator = "";
                  }
                  else
                  {
-                     newLine = ",";
+                     separator = ",";
                  }
                  if (i > 0)
                  {
                      j = downstreamPage.IndexOf("\">", i + query.Length);
-                     topDownstream += newLine + downstreamPage.Substring(i + query.Length, j - i - query.Length).Trim();
+                     topDownstream += separator + downstreamPage.Substring(i + query.Length, j - i - query.Length).Trim();
                  }
                  else
                  {
